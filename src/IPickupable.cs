@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IPickupable
+{
+    Vector3 GetOffset();
+    void EnableCollider(bool state);
+}
