@@ -254,7 +254,7 @@ public class Player : MonoBehaviour
 
     void OnTriggerExit2D(Collider2D other)
     {
-        if (other.GetComponent<IPickupable>() != null)
+        if (other.gameObject == OnTopOf)
         {
             OnTopOf = null;
             OnTopOfIPickable = null;

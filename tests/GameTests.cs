@@ -32,6 +32,7 @@ public class GameTests
     [InlineData(50, "wait 0.8", "sound: sfxUniNeeds\nPhil (0.0, 0.0) | Phils Coffee content:49.98% | Unicorn wants: Water | gate closed\nsound: sfxItemsWater\n")]
     [InlineData(50, "move 1 0.5 1, wait 200, move -1 0 1", "Forever! .\nPhil (4.0, 2.0) |")]
     [InlineData(50, "move -1 0 1, act, act, wait 3.1, act", "sound: sfxNoWater\nPhil", "spawned Water at (-4.0, -2.0)\nPhil (-4.0, 0.0) | Phils Coffee content:48.85%")]
+    [InlineData(50, "wait 27, move 0 1 1.5, pick", "holding")]
     [InlineData(50, Feed, "sound: sfxDrop\ndestroyed Water\nsound: sfxUniNeeds\nspawned Bean at (6.0, -2.0)\nsound: sfxPoops\n")]
     [InlineData(50, "move -1 0 1, move 1.75 0 1, act, move -1 0 1.5", "gate open | You .....! You didn't close the gate! Now the Unicorn is gone!")]
     [InlineData(50, Brew, "destroyed Bean\nspawned Coffee at (-4.0, 2.0)\n")]
