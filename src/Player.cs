@@ -276,12 +276,12 @@ public class Player : MonoBehaviour
     private WaterWell onTopOfWaterWell;
     public static bool Dead;
 
-    static internal void DeadBygUnicornExploding()
+    static internal void DeadByUnicornExploding()
     {
-        Instance.DeathBygUnicornExploding();
+        Instance.DeathByUnicornExploding();
     }
 
-    void DeathBygUnicornExploding()
+    void DeathByUnicornExploding()
     {
         Dead = true;
         audioSource.PlayOneShot(sfxUnicornExploded);

@@ -108,7 +108,7 @@ public class Unicorn : MonoBehaviour
     public void UnicornExploded()
     {
 
-        Player.DeadBygUnicornExploding();
+        Player.DeadByUnicornExploding();
 ;
 
         m_Particles = new ParticleSystem.Particle[explosion.main.maxParticles];
