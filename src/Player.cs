@@ -290,7 +290,7 @@ public class Player : MonoBehaviour
 
     IEnumerator DeadByUnicornSceneExploding()
     {
-        yield return new WaitForSeconds(1); ;
+        yield return new WaitForSeconds(1);
         deadPanel.SetActive(true);
         deadTextObject.text = "So... You blew up the unicorn!\r\nSigh.";
         yield return new WaitForSeconds(1);

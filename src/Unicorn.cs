@@ -109,7 +109,6 @@ public class Unicorn : MonoBehaviour
     {
 
         Player.DeadByUnicornExploding();
-;
 
         m_Particles = new ParticleSystem.Particle[explosion.main.maxParticles];
 
