@@ -28,7 +28,7 @@ public class Spawner : MonoBehaviour
             {
                 if (objectArray[i] == null)
                 {
-                    objectArray[i] = Instantiate(toSpawnPrefab, (Vector3)((Vector2)transform.position + Random.insideUnitCircle * spawnRadius), Quaternion.identity);
+                    objectArray[i] = Instantiate(toSpawnPrefab, (Vector2)transform.position + Random.insideUnitCircle * spawnRadius, Quaternion.identity);
                     return;
                 }
             }
