@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// A test a job of ../shared/JOBS.md, played as in the example.
+// Typed lines played as in the example, and what they show.
 public class GameTests
 {
     // the water that the unicorn wants first; its bean brewed
@@ -42,7 +42,7 @@ public class GameTests
     [InlineData(100.1f, "wait 0", "You turned yourself into coffee!! .\n")]
     [InlineData(0.01f, "wait 10, wait 29.9, wait 0.1", "Forever! ..........\n", "........................................\nsound: sfxUniNeeds")]
     [InlineData(0.01f, "wait 0, restart", "Forever! \nsound: sfxUniNeeds\n")]
-    public void Job(float coffee, string lines, params string[] shown)
+    public void TypedLinesShow(float coffee, string lines, params string[] shown)
     {
         string played = Play(coffee, lines);
         Assert.All(shown, text => Assert.Contains(text, played));
